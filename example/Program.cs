@@ -34,7 +34,12 @@ public static class Program
     /// </summary>
     public static GameObject Get(string name)
     {
-        return Engine.objects.Find(o => o.name == name) ?? new GameObject(name);
+        return Find(name) ?? new GameObject(name);
+    }
+
+    private static GameObject Find(string name)
+    {
+        return Engine.objects.Find(o => o.name == name);
     }
 
     /// <summary>
@@ -49,14 +54,14 @@ public static class Program
         }
         else
         {
-            var toggle = Engine.objects.Find(o => o.name == "soundOnOffToggle")?.GetComponent<Toggle>();
-            if (line == "sound" && toggle != null)
+            var toggle = line == "sound" ? Find("soundOnOffToggle")?.GetComponent<Toggle>() : null;
+            if (toggle != null)
             {
                 toggle.isOn = !toggle.isOn;
                 line = "menu.soundOnOffAction";
             }
             var words = line.Split('.', ' ');
-            var target = Engine.objects.Find(o => o.name == words[0]);
+            var target = Find(words[0]);
             var script = target?.components.FirstOrDefault(c => words.Length > 1 && c.GetType().GetMethod(words[1]) != null);
             var method = script?.GetType().GetMethod(words[1]);
             if (method == null || method.GetParameters().Length != words.Length - 2)

@@ -26,9 +26,13 @@ namespace UnityEngine
         public static void Run(float seconds = float.PositiveInfinity)
         {
             float end = time + seconds;
-            while (routines.Count > 0 && routines.Min(r => r.at) <= end)
+            while (routines.Count > 0)
             {
                 var next = routines.MinBy(r => r.at);
+                if (next.at > end)
+                {
+                    break;
+                }
                 time = next.at;
                 Step(next.owner, next.body);
             }
@@ -226,15 +230,15 @@ namespace UnityEngine
     /// </summary>
     public static class PlayerPrefs
     {
-        private const string File = "playerprefs.txt";
+        private const string FileName = "playerprefs.txt";
 
         private static Dictionary<string, int> Read()
         {
-            if (!System.IO.File.Exists(File))
+            if (!File.Exists(FileName))
             {
                 return new Dictionary<string, int>();
             }
-            return System.IO.File.ReadAllLines(File).Select(line => line.Split('=')).ToDictionary(pair => pair[0], pair => int.Parse(pair[1]));
+            return File.ReadAllLines(FileName).Select(line => line.Split('=')).ToDictionary(pair => pair[0], pair => int.Parse(pair[1]));
         }
 
         public static bool HasKey(string key)
@@ -251,7 +255,7 @@ namespace UnityEngine
         {
             var prefs = Read();
             prefs[key] = value;
-            System.IO.File.WriteAllLines(File, prefs.Select(pair => pair.Key + "=" + pair.Value));
+            File.WriteAllLines(FileName, prefs.Select(pair => pair.Key + "=" + pair.Value));
         }
     }
 
