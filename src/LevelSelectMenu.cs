@@ -213,7 +213,7 @@ public class LevelSelectMenu : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		string levelName = "level";
 		if(levelNo <= canLoadLevel){
-			levelName += (levelNo.ToString());
+			levelName += levelNo.ToString();
 			// A scene named "level" plus the number must be in the build.
 			Application.LoadLevel (levelName);
 		}

@@ -33,7 +33,7 @@ public class MainMenuScript : MonoBehaviour {
 		if(PlayerPrefs.HasKey("soundOnOff")){
 			if(PlayerPrefs.GetInt("soundOnOff") == 1){
 				soundOnOffToggle.isOn = true;
-				AudioListener.volume = 1;;
+				AudioListener.volume = 1;
 			}
 			else{
 				soundOnOffToggle.isOn = false;
